@@ -105,15 +105,10 @@ namespace KSoProcuBD
 
                 return data_out;
             }
-            catch(TimeoutException)
+            catch(TimeoutException ex)
             {
-                // TimeoutException is not a CommunicationException, so it needs its own
-                // reconnect-and-retry branch.
-                InicializaServer();
-                object data_out = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (data_out == null) return DBNull.Value;
-
-                return data_out;
+                // No retry: the server may already have applied the delta before the timeout.
+                throw new COMException(ex.GetType().FullName + Message);
             }catch (Exception ex)
             {
                 throw new COMException(ex.GetType().FullName + ex.Message);

@@ -44,12 +44,18 @@ public class ReconnectTests
     {
         using (var generic = Server.LogIn("ana"))
         using (var providers = Server.LogIn("ana"))
+        using (var updates = Server.LogIn("ana"))
         {
+            Server.Sql(updates, "CREATE TABLE ABONOS (ID INTEGER PRIMARY KEY, VALOR INTEGER)");
             Server.Restart();
             object dataOut;
             var ex = Assert.Throws<COMException>(() => generic.Generic(new object[] { "a" }, out dataOut));
             Assert.Equal("System.TimeoutExceptionEl tiempo de inactividad ha sido superado, por favor ingrese nuevamente", ex.Message);
             ex = Assert.Throws<COMException>(() => providers.AS_GetProviderNames());
+            Assert.Equal("System.TimeoutExceptionEl tiempo de inactividad ha sido superado, por favor ingrese nuevamente", ex.Message);
+            object owner = null;
+            int errors;
+            ex = Assert.Throws<COMException>(() => updates.AS_ApplyUpdates("ABONOS", "ID\tVALOR\n1\t10", -1, out errors, ref owner));
             Assert.Equal("System.TimeoutExceptionEl tiempo de inactividad ha sido superado, por favor ingrese nuevamente", ex.Message);
         }
     }
