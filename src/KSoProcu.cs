@@ -31,8 +31,8 @@ namespace KSoProcuBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_endpointConfigurationName;
+        private string g_remoteAddress;
 
         /// <summary>
         /// User-facing text put after the exception type name when a call gives up on a timeout or
@@ -53,7 +53,7 @@ namespace KSoProcuBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_endpointConfigurationName, g_remoteAddress);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
@@ -61,11 +61,11 @@ namespace KSoProcuBD
         /// <summary>
         /// The values are kept so InicializaServer can rebuild the same channel after a drop.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string endpointConfigurationName, string remoteAddress)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<KSoProcuBD.ServiceReference.IKSoProcuWCF>(valueA, valueB).Channel;
+            g_endpointConfigurationName = endpointConfigurationName;
+            g_remoteAddress = remoteAddress;
+            com = new ServiceWrapper<KSoProcuBD.ServiceReference.IKSoProcuWCF>(endpointConfigurationName, remoteAddress).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
