@@ -175,19 +175,19 @@ namespace KSoProcuBD
         public object AS_DataRequest(string ProviderName, object Data)
         {
             object result;
-            object[] g_Data;
+            object[] iData;
 
             if (!(Data is DBNull))
-                g_Data = (object[])Data;
+                iData = (object[])Data;
             else
             {
-                g_Data = new object[1];
-                g_Data[0] = "";
+                iData = new object[1];
+                iData[0] = "";
             }
 
             try
             {
-                result = com.AS_DataRequest(ProviderName, g_Data);
+                result = com.AS_DataRequest(ProviderName, iData);
                 return result;
             }
             catch (FaultException ex)
@@ -197,7 +197,7 @@ namespace KSoProcuBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                result = com.AS_DataRequest(ProviderName, g_Data);
+                result = com.AS_DataRequest(ProviderName, iData);
                 return result;
             }
             catch (TimeoutException ex)
@@ -334,11 +334,11 @@ namespace KSoProcuBD
                 object[] iDataIN = (object[])p_data_in;
                 object[] iDataOUT;
 
-                int SQLValue = com.ProgramLogin(iDataIN, out iDataOUT, out p_txtError);
+                int value = com.ProgramLogin(iDataIN, out iDataOUT, out p_txtError);
 
                 p_data_out = iDataOUT;
 
-                return SQLValue;
+                return value;
             }
             catch (FaultException ex)
             {
@@ -385,11 +385,11 @@ namespace KSoProcuBD
                
             try
             {                
-                int SQLValue = com.Generic(iDataIN, out iDataOUT);
+                int value = com.Generic(iDataIN, out iDataOUT);
                             
                  pDataOUT = iDataOUT;
 
-                return SQLValue;
+                return value;
             }
             catch (FaultException ex)
             {
