@@ -174,7 +174,6 @@ namespace KSoProcuBD
         /// </summary>
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object result;
             object[] iData;
 
             if (!(Data is DBNull))
@@ -187,8 +186,7 @@ namespace KSoProcuBD
 
             try
             {
-                result = com.AS_DataRequest(ProviderName, iData);
-                return result;
+                return com.AS_DataRequest(ProviderName, iData);
             }
             catch (FaultException ex)
             {
@@ -197,8 +195,7 @@ namespace KSoProcuBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                result = com.AS_DataRequest(ProviderName, iData);
-                return result;
+                return com.AS_DataRequest(ProviderName, iData);
             }
             catch (TimeoutException ex)
             {
@@ -413,9 +410,7 @@ namespace KSoProcuBD
         {
             try
             {
-                DateTime oFecha = com.BuscarFechaServidor();
-
-                return oFecha;
+                return com.BuscarFechaServidor();
 
             }
             catch (FaultException ex)
@@ -503,10 +498,7 @@ namespace KSoProcuBD
             {
                 object[] iDataIN = (object[])pDataIN;
 
-                int SQLValue = com.GenerarRMT(iDataIN);
-
-
-                return SQLValue;
+                return com.GenerarRMT(iDataIN);
             }
             catch (FaultException ex)
             {
@@ -581,22 +573,20 @@ namespace KSoProcuBD
                 // The statement runs a second time after the reconnect, so it is executed twice if
                 // the first attempt reached the server before the connection failed.
                 InicializaServer();
-                object[] iDataIN2 = (object[])pDataIN;
-                object[] iDataOUT2;
-                int value2 = com.EjecutarSQL(iDataIN2, out iDataOUT2, out pStError);
-                pDataOUT = iDataOUT2;
+                iDataIN = (object[])pDataIN;
+                value = com.EjecutarSQL(iDataIN, out iDataOUT, out pStError);
+                pDataOUT = iDataOUT;
 
-                return value2;
+                return value;
             }
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                object[] iDataIN3 = (object[])pDataIN;
-                object[] iDataOUT3;
-                int value3 = com.EjecutarSQL(iDataIN3, out iDataOUT3, out pStError);
-                pDataOUT = iDataOUT3;
+                iDataIN = (object[])pDataIN;
+                value = com.EjecutarSQL(iDataIN, out iDataOUT, out pStError);
+                pDataOUT = iDataOUT;
 
-                return value3;
+                return value;
             }
             catch (Exception ex)
             {
